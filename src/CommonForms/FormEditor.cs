@@ -415,10 +415,10 @@ namespace CommonForms
 								NewFormID=this.GetNextFormID(2);
 							}
 
-							DeleteData();
-
-							//写操作记录
+							//写操作记录(删除前写,GetFormNO 还能查到单号)
 							WriteLogs(0);
+
+							DeleteData();
 
 							FormID=NewFormID;
 							LoadForm();
@@ -791,7 +791,7 @@ namespace CommonForms
 						this.toolBar1_ButtonClick(toolBar1.Buttons[9],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[9]));
 						break;
 					case "x":
-						this.toolBar1_ButtonClick(toolBar1.Buttons[11],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[11]));
+						this.toolBar1_ButtonClick(toolBar1.Buttons[16],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[16]));
 						break;
 				}
 			}// Alt Key

@@ -207,7 +207,7 @@ namespace CommonForms
 		private void InitGridHeaders()
 		{
 			Assembly asm = Assembly.LoadFrom(Global.ResourceDll);
-			Dictionary.Dictionary dic = new SystemFramework.Dictionary.Dictionary(asm,"sc");
+			SystemFramework.Dictionary.Dictionary dic = new SystemFramework.Dictionary.Dictionary(asm,"sc");
 			this.gridView1.Columns[0].Caption = dic["Query_Parenthesis"];
 			this.gridView1.Columns[1].Caption = dic["Query_Fields"];
 			this.gridView1.Columns[2].Caption = dic["Query_Operator"];

@@ -1,0 +1,86 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using CommonForms;
+using DbCommon;
+using SystemFramework;
+
+namespace CommonFormsExample
+{
+	/// <summary>
+	/// Opens the screen named by the single argument: editor | formeditor | query | printing | wait.
+	/// </summary>
+	public class Program
+	{
+		public const int ItemsObjectID=1;
+		public const int OrdersObjectID=2;
+		public const int OrdersReportID=1;
+
+		public static UserPermissions FullPermissions()
+		{
+			UserPermissions p=new UserPermissions();
+			p.IsAddable=true;
+			p.IsEditable=true;
+			p.IsDeleteable=true;
+			p.IsCheckable=true;
+			return p;
+		}
+
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			Global.UserID=1;
+			Global.SecurityLevel=1;
+			Global.CompanyCode="01";
+			Application.EnableVisualStyles();
+			string screen=args.Length>0?args[0]:"";
+			clsDbCommon db=new clsDbCommon();
+			switch (screen)
+			{
+				case "editor":
+					ItemEditor editor=new ItemEditor();
+					editor.LoadForm(0,ItemsObjectID,OrdersReportID,FirstID(db,"sample_items"),FullPermissions(),1);
+					Application.Run(editor);
+					return 0;
+				case "formeditor":
+					OrderEditor orders=new OrderEditor();
+					orders.FormsObjectID=OrdersObjectID;
+					orders.ModuleID=2;
+					orders.LoadForm(0,FirstID(db,"sample_orders"),OrdersReportID,FullPermissions());
+					Application.Run(orders);
+					return 0;
+				case "query":
+					string saved="";
+					string condition=new Query().LoadForm(OrdersObjectID,ref saved);
+					Console.WriteLine("condition: "+condition);
+					Console.WriteLine("saved: "+saved);
+					return 0;
+				case "printing":
+					DataSet ds=db.GetCachedDataset("select id from sample_orders order by id");
+					int[] ids=new int[ds.Tables[0].Rows.Count];
+					for (int i=0;i<ids.Length;i++)
+						ids[i]=(int)ds.Tables[0].Rows[i][0];
+					PrintingForm printing=new PrintingForm();
+					int result=printing.LoadForm(OrdersReportID,ids);
+					Console.WriteLine("LoadForm: "+result);
+					if (result!=0)
+						return 1;
+					Application.Run(printing);
+					return 0;
+				case "wait":
+					Wait wait=new Wait();
+					wait.LoadForm();
+					Application.Run(wait);
+					return 0;
+			}
+			Console.Error.WriteLine("usage: CommonFormsExample editor|formeditor|query|printing|wait");
+			return 2;
+		}
+
+		private static int FirstID(clsDbCommon db,string table)
+		{
+			DataSet ds=db.GetCachedDataset("select coalesce(min(id),0) from "+table);
+			return ds==null?0:Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+		}
+	}
+}
