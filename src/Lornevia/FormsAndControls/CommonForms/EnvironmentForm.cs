@@ -1089,7 +1089,7 @@ namespace Lornevia.FormsAndControls.CommonForms
         }
         // This falls back to the last profile that was read. If that name equals the current text,
         // TextChanged does not fire again.
-        textBoxProfileName.Text = _xbt.ProfileName;
+        textBoxProfileName.Text = profileName.GetValue();
       }
       labelProfileFilename.Text = textBoxProfileName.Text;
       labelTransducerProfileName.Text = textBoxProfileName.Text;

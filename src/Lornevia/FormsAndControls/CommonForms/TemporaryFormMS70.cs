@@ -284,9 +284,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             if (args.parameterValue == null)
                 return;
 
-            // ValueList holds the window names separated by ';', so "A;B" adds two entries.
+            // ValueList holds the window names separated by ';', so "A;B" gives two entries; each
+            // change refills the list.
             ParameterAttribute valueListAttribute = args.Attributes["ValueList"];
 	        String valueList = valueListAttribute.Value as String;
+            listBoxChannelWindow.Items.Clear();
             listBoxChannelWindow.Items.AddRange(valueList.Split(';'));
 
         }
