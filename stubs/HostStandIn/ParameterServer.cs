@@ -47,7 +47,7 @@ namespace HostStandIn
 			}
 		}
 
-		private static object ParseValue(string type, string text)
+		internal static object ParseValue(string type, string text)
 		{
 			switch (type)
 			{

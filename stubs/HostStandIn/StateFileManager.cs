@@ -115,7 +115,7 @@ namespace HostStandIn
 				}
 				string[] fields = line.Split('|');
 				int result;
-				server.SetParameter_r(fields[0].Trim(), ParseValue(fields[1].Trim(), fields[2]), out result);
+				server.SetParameter_r(fields[0].Trim(), ParameterServer.ParseValue(fields[1].Trim(), fields[2]), out result);
 			}
 		}
 
@@ -154,22 +154,6 @@ namespace HostStandIn
 				return "double[]|" + string.Join(" ", Array.ConvertAll((double[])value, d => d.ToString("R", CultureInfo.InvariantCulture)));
 			}
 			return "string|" + value;
-		}
-
-		private static object ParseValue(string type, string text)
-		{
-			switch (type)
-			{
-				case "int":
-					return int.Parse(text, CultureInfo.InvariantCulture);
-				case "double":
-					return double.Parse(text, CultureInfo.InvariantCulture);
-				case "double[]":
-					string[] items = text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-					return Array.ConvertAll(items, s => double.Parse(s, CultureInfo.InvariantCulture));
-				default:
-					return text;
-			}
 		}
 
 		/// <summary>
