@@ -71,12 +71,7 @@ namespace CommonFormsExample
 
 		protected override int GetNextID(int Direction)
 		{
-			string[] sqls={"select min(id) from sample_items","select max(id) from sample_items where id<@id",
-				"select min(id) from sample_items where id>@id","select max(id) from sample_items"};
-			DataSet ds=db.GetCachedDataset(sqls[Direction],new NpgsqlParameter("id",ID));
-			if (ds==null || ds.Tables[0].Rows[0][0]==DBNull.Value)
-				return 0;
-			return (int)ds.Tables[0].Rows[0][0];
+			return Program.NextID(db,"sample_items",ID,Direction);
 		}
 
 		protected override string GetBrief()

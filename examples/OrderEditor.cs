@@ -85,12 +85,7 @@ namespace CommonFormsExample
 
 		protected override int GetNextFormID(int Direction)
 		{
-			string[] sqls={"select min(id) from sample_orders","select max(id) from sample_orders where id<@id",
-				"select min(id) from sample_orders where id>@id","select max(id) from sample_orders"};
-			DataSet ds=db.GetCachedDataset(sqls[Direction],new NpgsqlParameter("id",FormID));
-			if (ds==null || ds.Tables[0].Rows[0][0]==DBNull.Value)
-				return 0;
-			return (int)ds.Tables[0].Rows[0][0];
+			return Program.NextID(db,"sample_orders",FormID,Direction);
 		}
 
 		protected override bool FormIsChecked()

@@ -39,14 +39,14 @@ namespace CommonFormsExample
 			{
 				case "editor":
 					ItemEditor editor=new ItemEditor();
-					editor.LoadForm(0,ItemsObjectID,OrdersReportID,FirstID(db,"sample_items"),FullPermissions(),1);
+					editor.LoadForm(0,ItemsObjectID,OrdersReportID,NextID(db,"sample_items",0,0),FullPermissions(),1);
 					Application.Run(editor);
 					return 0;
 				case "formeditor":
 					OrderEditor orders=new OrderEditor();
 					orders.FormsObjectID=OrdersObjectID;
 					orders.ModuleID=2;
-					orders.LoadForm(0,FirstID(db,"sample_orders"),OrdersReportID,FullPermissions());
+					orders.LoadForm(0,NextID(db,"sample_orders",0,0),OrdersReportID,FullPermissions());
 					Application.Run(orders);
 					return 0;
 				case "query":
@@ -77,10 +77,17 @@ namespace CommonFormsExample
 			return 2;
 		}
 
-		private static int FirstID(clsDbCommon db,string table)
+		/// <summary>
+		/// The id of table's first (0), previous (1), next (2) or last (3) row from id, or 0 when there is none.
+		/// </summary>
+		public static int NextID(clsDbCommon db,string table,int id,int direction)
 		{
-			DataSet ds=db.GetCachedDataset("select coalesce(min(id),0) from "+table);
-			return ds==null?0:Convert.ToInt32(ds.Tables[0].Rows[0][0]);
+			string[] sqls={"select min(id) from "+table,"select max(id) from "+table+" where id<@id",
+				"select min(id) from "+table+" where id>@id","select max(id) from "+table};
+			DataSet ds=db.GetCachedDataset(sqls[direction],new Npgsql.NpgsqlParameter("id",id));
+			if (ds==null || ds.Tables[0].Rows[0][0]==DBNull.Value)
+				return 0;
+			return (int)ds.Tables[0].Rows[0][0];
 		}
 	}
 }

@@ -13,37 +13,25 @@ namespace AxSTATUSMSGVIEWERLib
 		private static readonly string[] columnNames = { "Time", "Source", "Code", "Message" };
 
 		private ListView listView = new ListView();
-		private Button buttonAcknowledge = new Button();
 		private Timer timer = new Timer();
 		private object messageLogger;
 		private int messageTypes;
 		private int columns = 0x0F;
-		// Messages listed before the last Acknowledge are not shown again.
-		private int acknowledged = 0;
 
 		public AxStatusMessageViewer()
 		{
 			listView.View = View.Details;
 			listView.FullRowSelect = true;
 			listView.Dock = DockStyle.Fill;
-			buttonAcknowledge.Text = "Acknowledge";
-			buttonAcknowledge.Dock = DockStyle.Bottom;
-			buttonAcknowledge.Visible = false;
-			buttonAcknowledge.Click += new EventHandler(buttonAcknowledge_Click);
 			Controls.Add(listView);
-			Controls.Add(buttonAcknowledge);
 			timer.Interval = 1000;
 			timer.Tick += new EventHandler(timer_Tick);
 		}
 
 		/// <summary>
-		/// Nonzero shows the Acknowledge button.
+		/// Kept only: the stand-in lists messages and has no acknowledging.
 		/// </summary>
-		public int ShowAcknowledgeButton
-		{
-			get { return buttonAcknowledge.Visible ? 1 : 0; }
-			set { buttonAcknowledge.Visible = (value != 0); }
-		}
+		public int ShowAcknowledgeButton { get; set; }
 
 		/// <summary>
 		/// Mask of the message types listed (0x02 error ... 0x20 information).
@@ -93,7 +81,7 @@ namespace AxSTATUSMSGVIEWERLib
 					listView.Columns.Add(columnNames[c], c == 3 ? 400 : 120);
 				}
 			}
-			for (int i = acknowledged; i < messages.Length; i++)
+			for (int i = 0; i < messages.Length; i++)
 			{
 				ListViewItem item = null;
 				for (int c = 0; c < columnNames.Length; c++)
@@ -121,16 +109,10 @@ namespace AxSTATUSMSGVIEWERLib
 
 		private void timer_Tick(object sender, EventArgs e)
 		{
-			if (ReadMessages().Length - acknowledged != listView.Items.Count)
+			if (ReadMessages().Length != listView.Items.Count)
 			{
 				Fill();
 			}
-		}
-
-		private void buttonAcknowledge_Click(object sender, EventArgs e)
-		{
-			acknowledged = ReadMessages().Length;
-			Fill();
 		}
 
 		protected override void Dispose(bool disposing)

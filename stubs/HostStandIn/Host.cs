@@ -32,7 +32,7 @@ namespace HostStandIn
 			Integrator.Register(typeof(IParameterServerDN), ParameterServer);
 			Integrator.Register(typeof(IStatusMessageSink2), StatusMessageLogger);
 			Integrator.Register(typeof(IStatusMessageLogger), StatusMessageLogger);
-			Integrator.Register(typeof(Lornevia.CommonAndInterfaces.Interop.StateManager.IStateFileManager), new StateFileManager(ParameterServer, Integrator, Path.Combine(Path.Combine(root, "bin"), "parameters.txt")));
+			Integrator.Register(typeof(Lornevia.CommonAndInterfaces.Interop.StateManager.IStateFileManager), new StateFileManager(ParameterServer, Integrator));
 			Integrator.Register(typeof(Lornevia.CommonAndInterfaces.Interop.OwnShip.IOwnShipSubscription), new OwnShip(ParameterServer));
 			Integrator.Register(typeof(Lornevia.CommonAndInterfaces.Interop.OwnShip.IEnvironmentCalculations), new EnvironmentCalculations());
 			MsgLog.Initialize(StatusMessageLogger);

@@ -29,13 +29,8 @@ namespace HostStandIn
 		/// </summary>
 		public void Load(string fileName)
 		{
-			foreach (string line in File.ReadAllLines(fileName))
+			foreach (string[] fields in ReadFields(fileName))
 			{
-				if (line.Trim().Length == 0 || line.StartsWith("#"))
-				{
-					continue;
-				}
-				string[] fields = line.Split('|');
 				Parameter p = new Parameter();
 				p.Value = ParseValue(fields[1].Trim(), fields[2]);
 				for (int i = 3; i < fields.Length; i++)
@@ -44,6 +39,34 @@ namespace HostStandIn
 					p.Attributes[fields[i].Substring(0, eq)] = fields[i].Substring(eq + 1);
 				}
 				parameters[fields[0].Trim()] = p;
+			}
+		}
+
+		/// <summary>
+		/// The lines of a parameter file split at '|', blank and comment lines left out.
+		/// </summary>
+		internal static IEnumerable<string[]> ReadFields(string fileName)
+		{
+			foreach (string line in File.ReadAllLines(fileName))
+			{
+				if (line.Trim().Length > 0 && !line.StartsWith("#"))
+				{
+					yield return line.Split('|');
+				}
+			}
+		}
+
+		/// <summary>
+		/// The names of all parameters the server holds.
+		/// </summary>
+		public List<string> Names
+		{
+			get
+			{
+				lock (parameters)
+				{
+					return new List<string>(parameters.Keys);
+				}
 			}
 		}
 

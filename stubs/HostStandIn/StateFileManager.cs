@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using Lornevia.CommonAndInterfaces.Interop.ComponentManagement;
 using Lornevia.CommonAndInterfaces.Interop.Parameter;
-using Lornevia.CommonAndInterfaces.Interop.Parameter2;
 using Lornevia.CommonAndInterfaces.Interop.StateManager;
 
 namespace HostStandIn
@@ -19,29 +18,17 @@ namespace HostStandIn
 	{
 		public const string FactoryDefaults = "Lornevia Factory Defaults";
 
-		private IParameterServer server;
+		private ParameterServer server;
 		private IInstallationInfo2 installation;
-		private List<string> names = new List<string>();
 		private Dictionary<string, object> settings = new Dictionary<string, object>();
 
-		/// <summary>
-		/// A state holds the current values of the parameters named in the host's data file
-		/// (parameterFile, name|type|value lines).
-		/// </summary>
-		public StateFileManager(IParameterServer server, IInstallationInfo2 installation, string parameterFile)
+		public StateFileManager(ParameterServer server, IInstallationInfo2 installation)
 		{
 			this.server = server;
 			this.installation = installation;
 			settings["SettingFileExt"] = ".set";
 			settings["SettingFileDir"] = "Settings";
 			settings["FactoryFileDir"] = "Factory";
-			foreach (string line in File.ReadAllLines(parameterFile))
-			{
-				if (line.Trim().Length > 0 && !line.StartsWith("#"))
-				{
-					names.Add(line.Split('|')[0].Trim());
-				}
-			}
 		}
 
 		public object GetParameter(string name)
@@ -107,13 +94,8 @@ namespace HostStandIn
 			{
 				path = Path.Combine(Folder("FactoryFileDir"), stateFileName);
 			}
-			foreach (string line in File.ReadAllLines(path))
+			foreach (string[] fields in ParameterServer.ReadFields(path))
 			{
-				if (line.Trim().Length == 0 || line.StartsWith("#"))
-				{
-					continue;
-				}
-				string[] fields = line.Split('|');
 				int result;
 				server.SetParameter_r(fields[0].Trim(), ParameterServer.ParseValue(fields[1].Trim(), fields[2]), out result);
 			}
@@ -125,7 +107,7 @@ namespace HostStandIn
 		public void SaveCurrentStateAs(string stateFileName, int changeType)
 		{
 			List<string> lines = new List<string>();
-			foreach (string name in names)
+			foreach (string name in server.Names)
 			{
 				object value;
 				int result;
