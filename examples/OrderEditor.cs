@@ -55,6 +55,11 @@ namespace CommonFormsExample
 				txtAmount.Text=row["amount"].ToString();
 				FormDate=(DateTime)row["formdate"];
 			}
+		}
+
+		protected override void ChangeToolbarStatus()
+		{
+			base.ChangeToolbarStatus();
 			txtFormNo.ReadOnly=txtCustomer.ReadOnly=txtAmount.ReadOnly=EditingStatus==0;
 		}
 

@@ -8,7 +8,7 @@ using SystemFramework;
 namespace CommonFormsExample
 {
 	/// <summary>
-	/// Opens the screen named by the single argument: editor | formeditor | query | printing | wait.
+	/// Opens the screen named by the first argument: editor | formeditor | query [saved] | printing | wait.
 	/// </summary>
 	public class Program
 	{
@@ -50,7 +50,7 @@ namespace CommonFormsExample
 					Application.Run(orders);
 					return 0;
 				case "query":
-					string saved="";
+					string saved=args.Length>1?args[1]:"";
 					string condition=new Query().LoadForm(OrdersObjectID,ref saved);
 					Console.WriteLine("condition: "+condition);
 					Console.WriteLine("saved: "+saved);
@@ -73,7 +73,7 @@ namespace CommonFormsExample
 					Application.Run(wait);
 					return 0;
 			}
-			Console.Error.WriteLine("usage: CommonFormsExample editor|formeditor|query|printing|wait");
+			Console.Error.WriteLine("usage: CommonFormsExample editor|formeditor|query [saved]|printing|wait");
 			return 2;
 		}
 

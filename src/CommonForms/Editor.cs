@@ -471,6 +471,7 @@ namespace CommonForms
 						MessageBox.Show(Dictionary["Msg_RecordIsChecked"],Dictionary["Cap_OperationTip"],MessageBoxButtons.OK,MessageBoxIcon.Stop);
 						return;
 					}
+					OldID=ID;
 					EditingStatus=2;
 					ChangeToolbarStatus();
 					break;
@@ -635,9 +636,9 @@ namespace CommonForms
 			// still gets Tab.
 			if (this.ActiveControl.GetType().ToString()=="System.Windows.Forms.RichTextBox")
 				return;
-			if (e.KeyCode.ToString().ToLower()=="return")
+			if (e.KeyCode==Keys.Return)
 			{
-				SendKeys.Send("{tab}");
+				this.SelectNextControl(this.ActiveControl,true,true,true,true);
 			}
 		}
 

@@ -383,6 +383,7 @@ namespace CommonForms
 						}
 						else
 						{
+							OldFormID=FormID;
 							EditingStatus=2;
 							ChangeToolbarStatus();
 						}
@@ -454,8 +455,8 @@ namespace CommonForms
 					}
 					break;
 				case "Cancel":
-					// OldFormID was set on Load or by Add, so cancelling a new record returns to
-					// the record shown before it.
+					// OldFormID was set on Load, by Add or by Edit, so cancelling returns to the
+					// record shown before it.
 					FormID=OldFormID;
 					EditingStatus=0;
 					LoadForm();
@@ -801,12 +802,12 @@ namespace CommonForms
 			}
 			else
 			{
-				// Enter removes any trailing CR or LF it put into the active control, then sends
-				// Tab so focus moves to the next field.
-				if( e.KeyCode.ToString().ToLower()=="return" )
+				// Enter removes any trailing CR or LF it put into the active control, then moves
+				// focus to the next field.
+				if( e.KeyCode==System.Windows.Forms.Keys.Return )
 				{
 					this.ActiveControl.Text=this.ActiveControl.Text.TrimEnd(new char[]{'\r','\n',});
-					System.Windows.Forms.SendKeys.Send("{tab}");
+					this.SelectNextControl(this.ActiveControl,true,true,true,true);
 				}
 			}
 

@@ -17,6 +17,11 @@ namespace CommonForms.Tests
 		public TextBox PriceBox { get { return txtPrice; } }
 		public string CheckText { get { return toolBar1.Buttons[7].Text; } }
 
+		public void Key(Keys key)
+		{
+			OnKeyDown(new KeyEventArgs(key));
+		}
+
 		public void Click(string tag)
 		{
 			foreach (ToolBarButton b in toolBar1.Buttons)
@@ -78,6 +83,9 @@ namespace CommonForms.Tests
 			f.Click("Add");
 			Assert.Equal("Items--[新增]",f.Text);
 			Assert.Equal("",f.NameBox.Text);
+			f.ActiveControl=f.NameBox;
+			f.Key(Keys.Return);
+			Assert.Same(f.PriceBox,f.ActiveControl);
 			f.NameBox.Text="Screw";
 			f.PriceBox.Text="0.30";
 			f.Click("Save");
@@ -104,13 +112,17 @@ namespace CommonForms.Tests
 			f.Click("Cancel");
 			Assert.Equal(2,f.ID);
 			Assert.Equal("Nut",f.NameBox.Text);
+			f.Click("Next");
+			f.Click("Edit");
+			f.Click("Cancel");
+			Assert.Equal("Washer",f.NameBox.Text);
 			f.Click("Edit");
 			f.NameBox.Text="Changed";
 			Assert.Equal(new[]{"数据有更新,是否保存"},DbFixture.Answer(DialogResult.Cancel,f.Close));
 			Assert.True(f.Visible);
 			DbFixture.Answer(DialogResult.No,f.Close);
 			Assert.False(f.Visible);
-			Assert.Equal("Nut",db.Scalar("select itemname from sample_items where id=2"));
+			Assert.Equal("Washer",db.Scalar("select itemname from sample_items where id=3"));
 		}
 
 		[Fact]

@@ -22,6 +22,11 @@ namespace CommonForms.Tests
 			OnKeyDown(new KeyEventArgs(Keys.Alt|key));
 		}
 
+		public void Key(Keys key)
+		{
+			OnKeyDown(new KeyEventArgs(key));
+		}
+
 		public static TestOrderEditor Open(int id,int reportID=1)
 		{
 			TestOrderEditor f=new TestOrderEditor();
@@ -63,6 +68,10 @@ namespace CommonForms.Tests
 			Assert.Equal("SO-0001",f.FormNoBox.Text);
 			f.Alt(Keys.E);
 			Assert.Equal("Orders--[修改]",f.Text);
+			Assert.False(f.CustomerBox.ReadOnly);
+			f.ActiveControl=f.CustomerBox;
+			f.Key(Keys.Return);
+			Assert.Same(f.AmountBox,f.ActiveControl);
 			f.CustomerBox.Text="Initech";
 			f.Alt(Keys.S);
 			Assert.Equal("Initech",db.Scalar("select customer from sample_orders where id=1"));
@@ -108,6 +117,7 @@ namespace CommonForms.Tests
 			Assert.True(f.Visible);
 			f.Alt(Keys.U);
 			Assert.Equal(0,f.EditingStatus);
+			Assert.Equal("SO-0004",f.FormNoBox.Text);
 			f.Alt(Keys.X);
 			Assert.True(f.IsDisposed);
 		}

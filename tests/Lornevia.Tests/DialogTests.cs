@@ -179,10 +179,10 @@ namespace Lornevia.Tests
 			Open("TemporaryFormMS70", null, 0, form =>
 			{
 				ListBox list = Find<ListBox>(form, "listBoxChannelWindow");
-				windows = list.Items.Cast<string>().ToArray();
 				Find<CheckBox>(form, "checkBoxSectorView").Checked = true;
 				list.SelectedItem = "Channel 3";
 				Click(form, "buttonOpenWindow");
+				windows = list.Items.Cast<string>().ToArray();
 				openEnabled = Find<Button>(form, "buttonOpenWindow").Enabled;
 				opened = Opened(form, "buttonDataSource", "buttonTestTank", "buttonAnnotation", "buttonEthernetOutput");
 				Click(form, "ButtonOk");

@@ -28,7 +28,8 @@ namespace Lornevia.Tests
 				Env + "Salinity|double|0.035", Env + "Acidity|double|8", Env + "SoundVelocityProfileFileName|string|",
 				Env + "DepthForSVandAbsorptionCalculations|double|0", Env + "SoundVelocityProfile|double[]|0 1500 10 1499",
 				Io + "HWPortManager/AvailablePorts|string|Serial1,Serial2,Lan1", Io + "AvailableSensors|string|AML,GPS",
-				Io + "Sensors/AML/PortNo|string|None", Io + "Sensors/GPS/PortNo|string|Serial2", Io + "HWPortManager/Serial2/Protocol|string|NMEA" });
+				Io + "Sensors/AML/PortNo|string|Serial1", Io + "HWPortManager/Serial1/Protocol|string|Ascii",
+				Io + "Sensors/GPS/PortNo|string|Serial2", Io + "HWPortManager/Serial2/Protocol|string|NMEA" });
 			host = new Host(root);
 		}
 
@@ -97,6 +98,20 @@ namespace Lornevia.Tests
 		}
 
 		[Fact]
+		public void L1_TypedTemperatureShowsCalculatedSpeed_OneApplySendsItAndGreys()
+		{
+			EnvironmentForm form = Open<EnvironmentForm>();
+			Field<RadioButton>(form, "radioButtonCalculate").Checked = true;
+			Field<NumericUpDown>(form, "numericUpDownTemperature").Value = 20;
+			Assert.Equal(1521.46, (double)Field<NumericUpDown>(form, "numericUpDownSoundSpeed").Value, 2);
+			Assert.Equal("7.953", Field<Label>(form, "labelAbsorptionValue").Text);
+			Click(form, "ButtonApply");
+			Assert.Equal(1521.46, (double)Get(Env + "SoundVelocity"), 2);
+			Assert.Equal(20.0, Get(Env + "Temperature"));
+			Assert.False(Field<Button>(form, "ButtonApply").Enabled);
+		}
+
+		[Fact]
 		public void L2_TransducerSourceCommits_PortSettingOpensSoundVelocityPort()
 		{
 			EnvironmentForm form = Open<EnvironmentForm>();
@@ -142,16 +157,23 @@ namespace Lornevia.Tests
 		}
 
 		[Fact]
-		public void L5_PortUsedByOtherSensorAsks_OkReleasesItAndSetsAscii_PortSetupByName()
+		public void L5_PortOfOtherProtocolAsks_CancelKeeps_OkReleasesItAndSetsAscii_PortSetupByName()
 		{
 			SoundVelocityPort form = Open<SoundVelocityPort>();
 			ComboBox combo = Field<ComboBox>(form, "comboBoxSoundVelocityPort");
 			Assert.Equal(new[] { "None", "Serial1", "Serial2", "Lan1" }, combo.Items.Cast<string>());
-			Assert.Equal("None", combo.Text);
+			Assert.Equal("Serial1", combo.Text);
 			combo.SelectedItem = "Lan1";
 			string[] seen = Answer("LanPortSetupForm", "OK");
 			Click(form, "buttonPortSetup");
 			Assert.Contains("Port: Lan1", seen[0]);
+			combo.SelectedItem = "Serial2";
+			seen = Answer("MessageBox", "Cancel");
+			Click(form, "ButtonApply");
+			Assert.Contains("Port protocol conflict", seen[0]);
+			Assert.Equal("Serial1", Get(Io + "Sensors/AML/PortNo"));
+			Assert.Equal("Serial2", Get(Io + "Sensors/GPS/PortNo"));
+			Assert.Equal("NMEA", Get(Io + "HWPortManager/Serial2/Protocol"));
 			combo.SelectedItem = "Serial2";
 			seen = Answer("MessageBox", "OK");
 			Click(form, "ButtonOk");

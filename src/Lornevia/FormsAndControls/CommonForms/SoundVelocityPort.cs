@@ -168,7 +168,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 
 		/// <summary>
 		/// On a poll reply, clears the cached protocol and, unless the port is "None", polls the
-		/// protocol of the shown port. isPortChangeOK compares against that cached value.
+		/// protocol of the shown port. isPortChangeOK polls it again for the chosen port.
 		/// </summary>
 		private void soundVelocityPort_ValueChangeEvent(object sender, ParameterProxy.ValueChangeEventArgs args) 
 		{
@@ -210,7 +210,12 @@ namespace Lornevia.FormsAndControls.CommonForms
 		/// </summary>
 		private bool isPortChangeOK(string port, string protocol)
 		{
-			//check protocol
+			//check protocol of the chosen port
+			portProtocol.Server = soundVelocityPort.Server;
+			portProtocol.DataSource = soundVelocityPort.DataSource;
+			portProtocol.Path = @"SensorIOControl/HWPortManager/" + port + @"/Protocol";
+			portProtocol.SetValue(@"");
+			portProtocol.PollValue();
 			string oldProt = portProtocol.GetValue();
 			if( oldProt == protocol ||  oldProt == "None")
 				return true;

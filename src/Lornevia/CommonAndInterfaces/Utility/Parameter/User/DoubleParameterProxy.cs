@@ -12,9 +12,13 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 			return Value == null ? 0.0 : Convert.ToDouble(Value);
 		}
 
+		/// <summary>
+		/// A local change that is also reported (LocalChange). String proxies stay silent: dialogs
+		/// set them from their controls' change handlers, which their value handlers set again.
+		/// </summary>
 		public void SetValue(double value)
 		{
-			SetLocalValue(value);
+			SetLocalValueAndReport(value);
 		}
 	}
 }

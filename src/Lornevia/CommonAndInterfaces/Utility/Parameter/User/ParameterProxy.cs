@@ -14,14 +14,15 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 		/// <summary>
 		/// PollReply: the value read by a poll, or handed over when subscribing. RemoteAccept: a
 		/// change stored on the server. REMOVE: the parameter was removed. Timeout: the server gave
-		/// no value.
+		/// no value. LocalChange: a SetValue that altered the value, not yet on the server.
 		/// </summary>
 		public enum ChangeType
 		{
 			PollReply,
 			RemoteAccept,
 			REMOVE,
-			Timeout
+			Timeout,
+			LocalChange
 		}
 
 		public class ValueChangeEventArgs : EventArgs
@@ -136,6 +137,20 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 			localValue = value;
 			hasLocalValue = true;
 			SignalState(changed);
+		}
+
+		/// <summary>
+		/// Holds the value as a local change and, when that alters the value, reports it at once as
+		/// LocalChange, so values derived from it follow before AcceptChanges.
+		/// </summary>
+		protected void SetLocalValueAndReport(object value)
+		{
+			bool altered = !object.Equals(Value, value);
+			SetLocalValue(value);
+			if (altered)
+			{
+				OnValueChange(new ValueChangeEventArgs(value, ChangeType.LocalChange, new ParameterAttributeCollection(ParameterServer, FullName)));
+			}
 		}
 
 		/// <summary>
