@@ -57,16 +57,13 @@ namespace CommonFormsExample
 			decimal price;
 			if (!decimal.TryParse(txtPrice.Text,out price))
 				return false;
-			NpgsqlParameter[] paras={new NpgsqlParameter("name",txtName.Text),new NpgsqlParameter("price",price),new NpgsqlParameter("id",ID)};
-			if (EditingStatus==1)
-			{
-				DataSet ds=db.GetCachedDataset("insert into sample_items(itemname,price) values(@name,@price) returning id",paras);
-				if (ds==null)
-					return false;
-				ID=(int)ds.Tables[0].Rows[0][0];
-				return true;
-			}
-			return db.ExecuteNonQuery("update sample_items set itemname=@name,price=@price where id=@id",paras)==1;
+			int id=Program.Save(db,EditingStatus==1,"insert into sample_items(itemname,price) values(@name,@price) returning id",
+				"update sample_items set itemname=@name,price=@price where id=@id",ID,
+				new NpgsqlParameter("name",txtName.Text),new NpgsqlParameter("price",price));
+			if (id==0)
+				return false;
+			ID=id;
+			return true;
 		}
 
 		protected override int GetNextID(int Direction)

@@ -75,17 +75,14 @@ namespace CommonFormsExample
 			decimal amount;
 			if (!decimal.TryParse(txtAmount.Text,out amount))
 				return false;
-			NpgsqlParameter[] paras={new NpgsqlParameter("formno",txtFormNo.Text),new NpgsqlParameter("formdate",FormDate),
-				new NpgsqlParameter("customer",txtCustomer.Text),new NpgsqlParameter("amount",amount),new NpgsqlParameter("id",FormID)};
-			if (EditingStatus==1)
-			{
-				DataSet ds=db.GetCachedDataset("insert into sample_orders(formno,formdate,customer,amount) values(@formno,@formdate,@customer,@amount) returning id",paras);
-				if (ds==null)
-					return false;
-				FormID=(int)ds.Tables[0].Rows[0][0];
-				return true;
-			}
-			return db.ExecuteNonQuery("update sample_orders set formno=@formno,formdate=@formdate,customer=@customer,amount=@amount where id=@id",paras)==1;
+			int id=Program.Save(db,EditingStatus==1,"insert into sample_orders(formno,formdate,customer,amount) values(@formno,@formdate,@customer,@amount) returning id",
+				"update sample_orders set formno=@formno,formdate=@formdate,customer=@customer,amount=@amount where id=@id",FormID,
+				new NpgsqlParameter("formno",txtFormNo.Text),new NpgsqlParameter("formdate",FormDate),
+				new NpgsqlParameter("customer",txtCustomer.Text),new NpgsqlParameter("amount",amount));
+			if (id==0)
+				return false;
+			FormID=id;
+			return true;
 		}
 
 		protected override int GetNextFormID(int Direction)

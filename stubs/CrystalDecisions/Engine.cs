@@ -8,9 +8,6 @@ namespace CrystalDecisions.Shared
 {
 	public enum PaperSize
 	{
-		DefaultPaperSize=0,
-		PaperLetter=1,
-		PaperA4=9
 	}
 }
 

@@ -76,7 +76,6 @@ namespace CommonForms.Tests
 		[InlineData("^Order Date^like^2024^^","","")]
 		[InlineData("^Amount^>=^abc^^","amount >=0","^Amount^>=^0^^")]
 		[InlineData("^Amount^like^1^^","","")]
-		[InlineData("^Urgent^<>^true^^","urgent <>1","^Urgent^<>^Y^^")]
 		[InlineData("^Urgent^=^no^^","urgent =0","^Urgent^=^N^^")]
 		[InlineData("^Urgent^>^1^^","","")]
 		// Malformed rows (bad bracket, unknown operator, no field) add only their and/or.

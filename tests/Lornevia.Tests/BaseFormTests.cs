@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using HostStandIn;
+using Lornevia.CommonAndInterfaces.Interop.Parameter2;
 using Lornevia.CommonAndInterfaces.Interop.StatusMessageManagement;
 using Lornevia.CommonAndInterfaces.Utility;
 using Lornevia.CommonAndInterfaces.Utility.Logging;
@@ -16,7 +18,7 @@ namespace Lornevia.Tests
 
 			protected override void AcquireServices(ServiceLocator locator, object[] parameters)
 			{
-				Calls.Add("acquire:" + (ParameterServer != null) + ":" + (Integrator == parameters[0]) + ":" + StateStorage.OpenKey("Port").Name);
+				Calls.Add("acquire:" + (ParameterServer != null) + ":" + (Integrator == parameters[0]));
 			}
 
 			protected override bool AcceptChanges()
@@ -59,7 +61,8 @@ namespace Lornevia.Tests
 		[Fact]
 		public void InitializeFindsServerFirst_ApplyStays_OkClosesAndReleases()
 		{
-			FakeParameterServer integrator = new FakeParameterServer();
+			Integrator integrator = new Integrator(".");
+			integrator.Register(typeof(IParameterServer), new ParameterServer());
 			TestForm form = new TestForm();
 			form.Initialize(new object[] { integrator, new StateStorage("Host") });
 			form.Activate(1);
@@ -68,7 +71,7 @@ namespace Lornevia.Tests
 			Assert.True(form.Visible);
 			form.Click(form.Ok);
 			Assert.Equal(DialogResult.OK, form.DialogResult);
-			Assert.Equal(new[] { "acquire:True:True:Host\\Port", "accept", "accept", "release" }, form.Calls);
+			Assert.Equal(new[] { "acquire:True:True", "accept", "accept", "release" }, form.Calls);
 		}
 
 		[Fact]

@@ -12,7 +12,7 @@ namespace Lornevia.Tests
 	/// <summary>
 	/// L1-L3 and L5 through the dialogs as the host stand-in joins them, over a data file of their own.
 	/// </summary>
-	public class EnvironmentTests
+	public class EnvironmentTests : IDisposable
 	{
 		private const string Env = "Local/OwnShip/EnvironmentData/";
 		private const string Io = "Local/SensorIOControl/";
@@ -31,6 +31,11 @@ namespace Lornevia.Tests
 				Io + "Sensors/AML/PortNo|string|Serial1", Io + "HWPortManager/Serial1/Protocol|string|Ascii",
 				Io + "Sensors/GPS/PortNo|string|Serial2", Io + "HWPortManager/Serial2/Protocol|string|NMEA" });
 			host = new Host(root);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(host.Root, true);
 		}
 
 		private object Get(string name)
@@ -131,7 +136,7 @@ namespace Lornevia.Tests
 			EnvironmentForm form = Open<EnvironmentForm>();
 			Field<RadioButton>(form, "radioButtonProfile").Checked = true;
 			TextBox box = Field<TextBox>(form, "textBoxProfileName");
-			string good = XbtTests.Write(".asvp", "(x)", "0 1500", "10 1490");
+			string good = XbtTests.Write(host.Root, ".asvp", "(x)", "0 1500", "10 1490");
 			box.Text = good;
 			Assert.Equal(1495m, Field<NumericUpDown>(form, "numericUpDownSoundSpeed").Value);
 			Assert.False(Field<NumericUpDown>(form, "numericUpDownSoundSpeed").Enabled);
@@ -143,7 +148,7 @@ namespace Lornevia.Tests
 			Assert.Equal(good, box.Text);
 			Info(typeof(EnvironmentForm), "browsing").SetValue(form, true);
 			string[] seen = Answer("MessageBox", "OK");
-			box.Text = XbtTests.Write(".edf", "no profile");
+			box.Text = XbtTests.Write(host.Root, ".edf", "no profile");
 			Assert.Contains("File input error", seen[0]);
 			Assert.Equal(good, box.Text);
 			Assert.Equal(1495m, Field<NumericUpDown>(form, "numericUpDownSoundSpeed").Value);

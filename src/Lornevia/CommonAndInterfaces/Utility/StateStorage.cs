@@ -14,14 +14,6 @@ namespace Lornevia.CommonAndInterfaces.Utility
 			this.name = name;
 		}
 
-		public string Name
-		{
-			get
-			{
-				return name;
-			}
-		}
-
 		public StateStorage OpenKey(string keyName)
 		{
 			return new StateStorage(name + "\\" + keyName);

@@ -36,7 +36,7 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter
 				{
 					return null;
 				}
-				return new ParameterAttribute(attributeName, value);
+				return new ParameterAttribute(value);
 			}
 		}
 	}

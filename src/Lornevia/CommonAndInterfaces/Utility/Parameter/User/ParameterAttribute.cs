@@ -4,21 +4,11 @@ namespace Lornevia.CommonAndInterfaces.Utility.Parameter.User
 {
 	public class ParameterAttribute
 	{
-		private string name;
 		private object value;
 
-		public ParameterAttribute(string name, object value)
+		public ParameterAttribute(object value)
 		{
-			this.name = name;
 			this.value = value;
-		}
-
-		public string Name
-		{
-			get
-			{
-				return name;
-			}
 		}
 
 		public object Value
