@@ -59,7 +59,7 @@ namespace CommonFormsExample
 				return false;
 			int id=Program.Save(db,EditingStatus==1,"insert into sample_items(itemname,price) values(@name,@price) returning id",
 				"update sample_items set itemname=@name,price=@price where id=@id",ID,
-				new NpgsqlParameter("name",txtName.Text),new NpgsqlParameter("price",price));
+				new NpgsqlParameter("name",txtName.Text),new NpgsqlParameter("price",price),new NpgsqlParameter("id",ID));
 			if (id==0)
 				return false;
 			ID=id;

@@ -78,7 +78,7 @@ namespace CommonFormsExample
 			int id=Program.Save(db,EditingStatus==1,"insert into sample_orders(formno,formdate,customer,amount) values(@formno,@formdate,@customer,@amount) returning id",
 				"update sample_orders set formno=@formno,formdate=@formdate,customer=@customer,amount=@amount where id=@id",FormID,
 				new NpgsqlParameter("formno",txtFormNo.Text),new NpgsqlParameter("formdate",FormDate),
-				new NpgsqlParameter("customer",txtCustomer.Text),new NpgsqlParameter("amount",amount));
+				new NpgsqlParameter("customer",txtCustomer.Text),new NpgsqlParameter("amount",amount),new NpgsqlParameter("id",FormID));
 			if (id==0)
 				return false;
 			FormID=id;

@@ -91,18 +91,14 @@ namespace CommonFormsExample
 		}
 
 		/// <summary>
-		/// Runs insertSql (returning the new id) when adding, else updateSql on row id (@id); gives the row's id, or 0 when it fails.
+		/// Runs insertSql (returning the new id) when adding, else updateSql on row id; gives the row's id, or 0 when it fails.
 		/// </summary>
 		public static int Save(clsDbCommon db,bool adding,string insertSql,string updateSql,int id,params Npgsql.NpgsqlParameter[] paras)
 		{
-			if (adding)
-			{
-				DataSet ds=db.GetCachedDataset(insertSql,paras);
-				return ds==null?0:(int)ds.Tables[0].Rows[0][0];
-			}
-			Array.Resize(ref paras,paras.Length+1);
-			paras[paras.Length-1]=new Npgsql.NpgsqlParameter("id",id);
-			return db.ExecuteNonQuery(updateSql,paras)==1?id:0;
+			if (!adding)
+				return db.ExecuteNonQuery(updateSql,paras)==1?id:0;
+			DataSet ds=db.GetCachedDataset(insertSql,paras);
+			return ds==null?0:(int)ds.Tables[0].Rows[0][0];
 		}
 	}
 }

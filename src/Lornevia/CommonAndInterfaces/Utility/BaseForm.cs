@@ -9,8 +9,9 @@ namespace Lornevia.CommonAndInterfaces.Utility
 	/// <summary>
 	/// Base of the host's dialogs: OK, Cancel, Apply and Help buttons, and the IFormControl steps.
 	/// Initialize finds the services and calls AcquireServices; Activate calls NotifyActivating and
-	/// then DisplayForm. OK commits (AcceptChanges) and closes with DialogResult.OK, Apply commits,
-	/// greys until the dialog enables it again and stays, Cancel closes without committing. ReleaseServices runs once the dialog has closed.
+	/// then DisplayForm. OK commits (AcceptChanges) and closes with DialogResult.OK, Apply commits
+	/// and stays, greyed until the dialog enables it again, Cancel closes without committing.
+	/// ReleaseServices runs once the dialog has closed.
 	/// </summary>
 	public class BaseForm : Form, IFormControl
 	{
