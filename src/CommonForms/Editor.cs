@@ -216,9 +216,9 @@ namespace CommonForms
 			if (EditingStatus!=0)
 			{
 				// The indices follow the order built in InitToolbar: 0 Add, 1 Edit, 2 Delete, 4
-				// Save, 5 Cancel, 7 Check, 9 Print, and 11 to 14 Top, Previous, Next, Bottom. Any
-				// button added by InitCustomizedToolbarButtons takes index 11 and onward and
-				// pushes Top through Exit later.
+				// Save, 5 Cancel, 7 Check and 9 Print. Any button added by
+				// InitCustomizedToolbarButtons takes index 11 and onward and pushes Top through Exit
+				// later, so Top, Previous, Next and Bottom are counted from the end.
 				toolBar1.Buttons[0].Enabled=false;
 				toolBar1.Buttons[1].Enabled=false;
 				toolBar1.Buttons[2].Enabled=false;
@@ -226,10 +226,10 @@ namespace CommonForms
 				toolBar1.Buttons[5].Enabled=true;
 				toolBar1.Buttons[7].Enabled=false;
 				toolBar1.Buttons[9].Enabled=false;
-				toolBar1.Buttons[11].Enabled=false;
-				toolBar1.Buttons[12].Enabled=false;
-				toolBar1.Buttons[13].Enabled=false;
-				toolBar1.Buttons[14].Enabled=false;
+				toolBar1.Buttons[toolBar1.Buttons.Count-6].Enabled=false;
+				toolBar1.Buttons[toolBar1.Buttons.Count-5].Enabled=false;
+				toolBar1.Buttons[toolBar1.Buttons.Count-4].Enabled=false;
+				toolBar1.Buttons[toolBar1.Buttons.Count-3].Enabled=false;
 			}
 			else
 			{
@@ -240,10 +240,10 @@ namespace CommonForms
 				toolBar1.Buttons[5].Enabled=false;
 				toolBar1.Buttons[7].Enabled=true;
 				toolBar1.Buttons[9].Enabled=true;
-				toolBar1.Buttons[11].Enabled=true;
-				toolBar1.Buttons[12].Enabled=true;
-				toolBar1.Buttons[13].Enabled=true;
-				toolBar1.Buttons[14].Enabled=true;
+				toolBar1.Buttons[toolBar1.Buttons.Count-6].Enabled=true;
+				toolBar1.Buttons[toolBar1.Buttons.Count-5].Enabled=true;
+				toolBar1.Buttons[toolBar1.Buttons.Count-4].Enabled=true;
+				toolBar1.Buttons[toolBar1.Buttons.Count-3].Enabled=true;
 			}
 
 			// The label follows the flip done by Check, showing UnCheck once the record is
@@ -359,7 +359,7 @@ namespace CommonForms
 			// 
 			// toolBar1
 			// 
-			this.toolBar1.AccessibleRole = System.Windows.Forms.AccessibleRole.Clock;
+			this.toolBar1.AccessibleRole = System.Windows.Forms.AccessibleRole.ToolBar;
 			this.toolBar1.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
 			this.toolBar1.DropDownArrows = true;
 			this.toolBar1.ImageList = this.imageList1;
@@ -491,7 +491,7 @@ namespace CommonForms
 					// The neighbour has to be found before DeleteData, while the record still
 					// exists. Previous is tried first, then Next. If both return 0, ID becomes 0.
 					int intID=GetNextID(1);
-					if (intID==0)
+					if (intID<=0)
 					{
 						intID=GetNextID(2);
 					}

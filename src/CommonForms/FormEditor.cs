@@ -209,8 +209,8 @@ namespace CommonForms
 			}
 
 			// These indices assume the button order built in InitToolbar, where separators sit at
-			// 3, 6, 8 and 10. Inserting or removing a button before them changes which button each
-			// index controls.
+			// 3, 6, 8 and 10. Buttons from InitCustomizedToolbarButtons follow index 10, so the
+			// navigation buttons are counted from the end.
 			if( EditingStatus!=0 )
 			{
 				toolBar1.Buttons[0].Enabled=false;	//新增
@@ -220,10 +220,10 @@ namespace CommonForms
 				toolBar1.Buttons[5].Enabled=true;	//取消
 				toolBar1.Buttons[7].Enabled=false;	//反审
 				toolBar1.Buttons[9].Enabled=false;	//打印
-				toolBar1.Buttons[11].Enabled=false;	//首张
-				toolBar1.Buttons[12].Enabled=false;	//上张
-				toolBar1.Buttons[13].Enabled=false;	//下张
-				toolBar1.Buttons[14].Enabled=false;	//末尾
+				toolBar1.Buttons[toolBar1.Buttons.Count-6].Enabled=false;	//首张
+				toolBar1.Buttons[toolBar1.Buttons.Count-5].Enabled=false;	//上张
+				toolBar1.Buttons[toolBar1.Buttons.Count-4].Enabled=false;	//下张
+				toolBar1.Buttons[toolBar1.Buttons.Count-3].Enabled=false;	//末尾
 			}
 			else
 			{
@@ -234,10 +234,10 @@ namespace CommonForms
 				toolBar1.Buttons[5].Enabled=false;	//取消
 				toolBar1.Buttons[7].Enabled=true;	//反审
 				toolBar1.Buttons[9].Enabled=true;	//打印
-				toolBar1.Buttons[11].Enabled=true;	//首张
-				toolBar1.Buttons[12].Enabled=true;	//上张
-				toolBar1.Buttons[13].Enabled=true;	//下张
-				toolBar1.Buttons[14].Enabled=true;	//末尾
+				toolBar1.Buttons[toolBar1.Buttons.Count-6].Enabled=true;	//首张
+				toolBar1.Buttons[toolBar1.Buttons.Count-5].Enabled=true;	//上张
+				toolBar1.Buttons[toolBar1.Buttons.Count-4].Enabled=true;	//下张
+				toolBar1.Buttons[toolBar1.Buttons.Count-3].Enabled=true;	//末尾
 			}
 			
 			if( this.FormIsChecked() )
@@ -317,7 +317,7 @@ namespace CommonForms
 			// 
 			// toolBar1
 			// 
-			this.toolBar1.AccessibleRole = System.Windows.Forms.AccessibleRole.Clock;
+			this.toolBar1.AccessibleRole = System.Windows.Forms.AccessibleRole.ToolBar;
 			this.toolBar1.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
 			this.toolBar1.DropDownArrows = true;
 			this.toolBar1.ImageList = this.imageList1;
@@ -408,10 +408,10 @@ namespace CommonForms
 						{
 							// The neighbour is picked before DeleteData runs, because afterwards
 							// the current record no longer exists to step from. It tries the
-							// previous record first, then the next one. If both are 0, FormID
-							// becomes 0 and the reload shows no record.
+							// previous record first, then the next one (0 or less is no such
+							// record). If both are 0, FormID becomes 0 and the reload shows no record.
 							int NewFormID=this.GetNextFormID(1);
-							if( NewFormID==0 )
+							if( NewFormID<=0 )
 							{
 								NewFormID=this.GetNextFormID(2);
 							}
@@ -765,7 +765,7 @@ namespace CommonForms
 		private void FormEditor_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// Alt shortcuts reuse the toolbar handler by passing the button at a fixed index, so
-			// they follow the same layout as ChangeToolbarStatus.
+			// they follow the same layout as ChangeToolbarStatus; Exit is the last button.
 			if( e.Alt==true )
 			{
 				switch( e.KeyCode.ToString().ToLower() )
@@ -792,7 +792,7 @@ namespace CommonForms
 						this.toolBar1_ButtonClick(toolBar1.Buttons[9],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[9]));
 						break;
 					case "x":
-						this.toolBar1_ButtonClick(toolBar1.Buttons[16],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[16]));
+						this.toolBar1_ButtonClick(toolBar1.Buttons[toolBar1.Buttons.Count-1],new System.Windows.Forms.ToolBarButtonClickEventArgs(toolBar1.Buttons[toolBar1.Buttons.Count-1]));
 						break;
 				}
 			}// Alt Key

@@ -319,7 +319,8 @@ namespace CommonForms
 			DevExpress.XtraGrid.Columns.GridColumn iColumn3 = gridView1.Columns[3];
 			DevExpress.XtraGrid.Columns.GridColumn iColumn4 = gridView1.Columns[4];
 			DevExpress.XtraGrid.Columns.GridColumn iColumn5 = gridView1.Columns[5];
-
+			// The and/or of the last row that added a condition, written before the next one.
+			string andor = "";
 
 			for (int i =0; i < this.gridView1.RowCount;i++)
 			{
@@ -331,15 +332,17 @@ namespace CommonForms
 				string l_val = gridView1.GetRowCellValue(i,iColumn3).ToString();
 				string r_tag = gridView1.GetRowCellValue(i,iColumn4).ToString();
 				string and = gridView1.GetRowCellValue(i,iColumn5).ToString();
-				// A row is used only when it has a field and an operator, its bracket cells hold
-				// nothing but '(' or ')', and the operator is in Operators in any case. Rows
-				// failing this add no condition but still add their and/or below.
-				if (l_field != "" && l_oper != "" && IsRepeated(l_tag, '(') && IsRepeated(r_tag, ')') && Array.IndexOf(Operators, l_oper.ToLower()) >= 0)
+				// A row is used only when it has a field that names a column and an operator, its
+				// bracket cells hold nothing but '(' or ')', and the operator is in Operators in any
+				// case. Rows failing this add no condition and no and/or.
+				int l_len = ConditionString.Length;
+				int cs_len = cs.Length;
+				if (l_field != "" && ht[l_field] != null && l_oper != "" && IsRepeated(l_tag, '(') && IsRepeated(r_tag, ')') && Array.IndexOf(Operators, l_oper.ToLower()) >= 0)
 				{
 					if ( (ht[l_field] as clsSystemColumn).dataType == CustomDataType.dtString )
 					{
 						// "like" matches as a prefix. For example, ab becomes 'ab%'. Single quotes
-						// are doubled in both outputs.
+						// are doubled in the condition; the saved form keeps the value as typed.
 						if (l_oper.ToLower() == "like" )
 						{
 							ConditionString += l_tag+ (ht[l_field] as clsSystemColumn).columnName +" "+ l_oper +" '"+ l_val.Replace("'","''") +"%'"+r_tag;
@@ -348,7 +351,7 @@ namespace CommonForms
 						{
 							ConditionString += l_tag+ (ht[l_field] as clsSystemColumn).columnName +" "+ l_oper +" '"+ l_val.Replace("'","''") +"'"+r_tag;
 						}
-                        cs += l_tag + "^" + l_field + "^" + l_oper + "^" + l_val.Replace("'", "''") + "^" + r_tag + "^";
+                        cs += l_tag + "^" + l_field + "^" + l_oper + "^" + l_val + "^" + r_tag + "^";
 					}
 					else if ( (ht[l_field] as clsSystemColumn).dataType == CustomDataType.dtDate || (ht[l_field] as clsSystemColumn).dataType == CustomDataType.dtDateTime  )
 					{
@@ -410,15 +413,20 @@ namespace CommonForms
 						}
 					}
 				}
+				// A row that added a condition is joined to the last such row by that row's and/or.
+				if (ConditionString.Length > l_len)
+				{
+					if (andor != "")
+					{
+						this.ConditionString = ConditionString.Insert(l_len, " "+andor+ " ");
+						this.cs = cs.Insert(cs_len, andor + "|");
+					}
+					andor = and;
+				}
 				//如果连接符号为空，即处理完毕。最后一行不需要加and/or
 				if (and.ToLower() != "and" && and.ToLower() != "or")
 				{
 					break;
-				}
-				else
-				{
-					this.ConditionString += " "+and+ " ";
-                    this.cs += and + "|";
 				}
 			}
 			this.Close();

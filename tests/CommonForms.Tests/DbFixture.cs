@@ -51,6 +51,14 @@ namespace CommonForms.Tests
 		public static SystemFramework.Dictionary.Dictionary Texts=new SystemFramework.Dictionary.Dictionary(System.Reflection.Assembly.LoadFrom(Global.ResourceDll),"sc");
 
 		/// <summary>
+		/// The tags of the form's enabled toolbar buttons, separators left out.
+		/// </summary>
+		public static string[] EnabledTags(Form form)
+		{
+			return ((ToolBar)form.Controls.Find("toolBar1",true)[0]).Buttons.Cast<ToolBarButton>().Where(b=>b.Enabled && b.Tag!=null).Select(b=>(string)b.Tag).ToArray();
+		}
+
+		/// <summary>
 		/// Runs action; every message box it shows (Mono's MessageBoxForm) is answered with the given button. Returns their messages.
 		/// </summary>
 		public static List<string> Answer(DialogResult answer,Action action)

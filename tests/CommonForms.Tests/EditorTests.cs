@@ -29,12 +29,23 @@ namespace CommonForms.Tests
 					toolBar1_ButtonClick(toolBar1,new ToolBarButtonClickEventArgs(b));
 		}
 
-		public static TestItemEditor Open(int id,bool allowed=true,int reportID=1)
+		public static TestItemEditor Open(int id,bool allowed=true,int reportID=1,TestItemEditor f=null)
 		{
 			UserPermissions p=allowed?Program.FullPermissions():new UserPermissions();
-			TestItemEditor f=new TestItemEditor();
+			f=f??new TestItemEditor();
 			f.LoadForm(0,Program.ItemsObjectID,reportID,id,p,1);
 			return f;
+		}
+	}
+
+	/// <summary>
+	/// The item editor with a button of its own, which goes between Print and the navigation buttons.
+	/// </summary>
+	public class CustomItemEditor : TestItemEditor
+	{
+		protected override void InitCustomizedToolbarButtons()
+		{
+			toolBar1.Buttons.Add(new ToolBarButton("Copy") { Tag="Copy" });
 		}
 	}
 
@@ -102,6 +113,14 @@ namespace CommonForms.Tests
 			Assert.Equal(2,db.LastLog()["action"]);
 			Assert.Equal("Screw M4",db.LastLog()["brief"]);
 			Assert.Equal(1,db.LastLog()["userid"]);
+		}
+
+		[Fact]
+		public void E1_OwnButtonLeavesNavigationDisabledWhileAdding()
+		{
+			f=TestItemEditor.Open(1,true,1,new CustomItemEditor());
+			f.Click("Add");
+			Assert.Equal(new[]{"Save","Cancel","Copy","Exit"},DbFixture.EnabledTags(f));
 		}
 
 		[Fact]

@@ -27,13 +27,24 @@ namespace CommonForms.Tests
 			OnKeyDown(new KeyEventArgs(key));
 		}
 
-		public static TestOrderEditor Open(int id,int reportID=1)
+		public static TestOrderEditor Open(int id,int reportID=1,TestOrderEditor f=null)
 		{
-			TestOrderEditor f=new TestOrderEditor();
+			f=f??new TestOrderEditor();
 			f.FormsObjectID=Program.OrdersObjectID;
 			f.ModuleID=2;
 			f.LoadForm(0,id,reportID,Program.FullPermissions());
 			return f;
+		}
+	}
+
+	/// <summary>
+	/// The order editor with a button of its own, which goes between Print and the navigation buttons.
+	/// </summary>
+	public class CustomOrderEditor : TestOrderEditor
+	{
+		protected override void InitCustomizedToolbarButtons()
+		{
+			toolBar1.Buttons.Add(new ToolBarButton("Copy") { Tag="Copy" });
 		}
 	}
 
@@ -99,7 +110,7 @@ namespace CommonForms.Tests
 		[Fact]
 		public void E4_DeleteAddAndClosingWhileEditingAsks()
 		{
-			f=TestOrderEditor.Open(2);
+			f=TestOrderEditor.Open(2,1,new CustomOrderEditor());
 			DbFixture.Answer(DialogResult.Yes,()=>f.Alt(Keys.D));
 			Assert.Equal(0,db.Count("select count(*) from sample_orders where id=2"));
 			Assert.Equal(1,f.FormID);
@@ -107,6 +118,7 @@ namespace CommonForms.Tests
 			Assert.Equal("SO-0002",db.LastLog()["brief"]);
 			f.Alt(Keys.A);
 			Assert.Equal("Orders--[新增]",f.Text);
+			Assert.Equal(new[]{"Save","Cancel","Copy","Exit"},DbFixture.EnabledTags(f));
 			f.FormNoBox.Text="SO-0004";
 			f.AmountBox.Text="12.5";
 			f.Alt(Keys.S);

@@ -69,7 +69,7 @@ namespace CommonForms.Tests
 		}
 
 		[Theory]
-		[InlineData("^Order No^=^O'B^^","formno = 'O''B'","^Order No^=^O''B^^")]
+		[InlineData("^Order No^=^O'B^^","formno = 'O''B'","^Order No^=^O'B^^")]
 		[InlineData("^Customer^LIKE^a^^","customer LIKE 'a%'","^Customer^LIKE^a^^")]
 		[InlineData("^Order Date^<^2024-03-05^^","formdate < '2024-3-5'","^Order Date^<^2024-3-5^^")]
 		[InlineData("^Order Date^=^nonsense^^","formdate = '1900-1-1'","^Order Date^=^1900-1-1^^")]
@@ -78,8 +78,9 @@ namespace CommonForms.Tests
 		[InlineData("^Amount^like^1^^","","")]
 		[InlineData("^Urgent^=^no^^","urgent =0","^Urgent^=^N^^")]
 		[InlineData("^Urgent^>^1^^","","")]
-		// Malformed rows (bad bracket, unknown operator, no field) add only their and/or.
-		[InlineData("(x^Customer^=^a^^and|^Customer^between^a^^or|^^=^a^^and|^Customer^=^b^^"," and  or  and customer = 'b'","and|or|and|^Customer^=^b^^")]
+		// Malformed rows (bad bracket, unknown operator, no field, unknown field) and dropped rows add no and/or either.
+		[InlineData("(x^Customer^=^a^^and|^Customer^between^a^^or|^^=^a^^and|^Nobody^=^a^^and|^Customer^=^b^^","customer = 'b'","^Customer^=^b^^")]
+		[InlineData("^Customer^=^a^^and|^Order Date^like^2024^^or|^Customer^=^b^^and|","customer = 'a' and customer = 'b'","^Customer^=^a^^and|^Customer^=^b^^")]
 		// A row without and/or ends the condition.
 		[InlineData("^Customer^=^a^^|^Customer^=^b^^","customer = 'a'","^Customer^=^a^^")]
 		public void E6_RowRules(string saved,string expected,string expectedSaved)
