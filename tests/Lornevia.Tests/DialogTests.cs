@@ -82,6 +82,8 @@ namespace Lornevia.Tests
 			uint result = Open("SynchronizeForm", null, 0, form =>
 			{
 				ComboBox combo = Find<ComboBox>(form, "comboBoxSynchronizePort");
+				Set("SensorIOControl/HWPortManager/AvailablePorts", Get("SensorIOControl/HWPortManager/AvailablePorts"));
+				Application.DoEvents();
 				items = combo.Items.Cast<string>().ToArray();
 				Set("AcousticDeviceSynchroniser/SyncPort", "Serial3");
 				Application.DoEvents();

@@ -166,6 +166,9 @@ namespace Lornevia.Tests
 		{
 			SoundVelocityPort form = Open<SoundVelocityPort>();
 			ComboBox combo = Field<ComboBox>(form, "comboBoxSoundVelocityPort");
+			int result;
+			host.ParameterServer.SetParameter_r(Io + "HWPortManager/AvailablePorts", "Serial1,Serial2,Lan1", out result);
+			Application.DoEvents();
 			Assert.Equal(new[] { "None", "Serial1", "Serial2", "Lan1" }, combo.Items.Cast<string>());
 			Assert.Equal("Serial1", combo.Text);
 			combo.SelectedItem = "Lan1";
@@ -185,6 +188,16 @@ namespace Lornevia.Tests
 			Assert.Contains("Port protocol conflict", seen[0]);
 			Assert.Equal("Serial2", Get(Io + "Sensors/AML/PortNo"));
 			Assert.Equal("None", Get(Io + "Sensors/GPS/PortNo"));
+			Assert.Equal("Ascii", Get(Io + "HWPortManager/Serial2/Protocol"));
+
+			// Before any sensor list has arrived no conflict is known: OK sets the port and its protocol.
+			string file = Path.Combine(host.Root, "bin", "parameters.txt");
+			File.WriteAllLines(file, File.ReadAllLines(file).Where(line => !line.Contains("AvailableSensors")));
+			host = new Host(host.Root);
+			form = Open<SoundVelocityPort>();
+			Field<ComboBox>(form, "comboBoxSoundVelocityPort").SelectedItem = "Serial2";
+			Click(form, "ButtonOk");
+			Assert.Equal("Serial2", Get(Io + "Sensors/AML/PortNo"));
 			Assert.Equal("Ascii", Get(Io + "HWPortManager/Serial2/Protocol"));
 		}
 	}

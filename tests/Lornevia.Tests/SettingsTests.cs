@@ -85,21 +85,33 @@ namespace Lornevia.Tests
 			Assert.Equal(new[] { "Lornevia Factory Defaults", "Deep Water", "Shallow Water" }, Items(form, "listViewFactoryDefaults"));
 			Assert.Empty(Items(form, "listViewUserSettings"));
 
-			Answer("Survey");
+			Answer("Survey.v2");
 			Click(form, "buttonSaveUserSetting");
-			Assert.True(File.Exists(Path.Combine(user, "Survey.set")));
-			Assert.Equal(new[] { "Survey" }, Items(form, "listViewUserSettings"));
+			Assert.True(File.Exists(Path.Combine(user, "Survey.v2.set")));
+			Assert.Equal(new[] { "Survey.v2" }, Items(form, "listViewUserSettings"));
 
 			Field<ListView>(form, "listViewUserSettings").Items[0].Selected = true;
+			Answer("");
+			Click(form, "buttonEdit");
+			Assert.True(File.Exists(Path.Combine(user, "Survey.v2.set")));
 			Answer("Harbour");
 			Click(form, "buttonEdit");
-			Assert.False(File.Exists(Path.Combine(user, "Survey.set")));
+			Assert.False(File.Exists(Path.Combine(user, "Survey.v2.set")));
 			Assert.True(File.Exists(Path.Combine(user, "Harbour.set")));
 
 			Answer(null);
 			Click(form, "buttonDelete");
 			Assert.False(File.Exists(Path.Combine(user, "Harbour.set")));
 			Assert.Empty(Items(form, "listViewUserSettings"));
+
+			// A user setting named as a factory default is deleted alone.
+			Answer("Deep Water");
+			Click(form, "buttonSaveUserSetting");
+			Field<ListView>(form, "listViewUserSettings").Items[0].Selected = true;
+			Answer(null);
+			Click(form, "buttonDelete");
+			Assert.False(File.Exists(Path.Combine(user, "Deep Water.set")));
+			Assert.True(File.Exists(Path.Combine(host.Integrator.ApplicationDataRootCatalog, "Factory", "Deep Water.set")));
 
 			Field<ListView>(form, "listViewFactoryDefaults").Items[1].Selected = true;
 			Click(form, "ButtonApply");
@@ -128,9 +140,11 @@ namespace Lornevia.Tests
 			Assert.Equal(1.25m, Field<NumericUpDown>(form, "transducerXUpDown").Value);
 			Assert.Equal(12.3m, Field<NumericUpDown>(form, "gpsZUpDown").Value);
 			Field<NumericUpDown>(form, "gpsZUpDown").Value = 20.5m;
+			Field<NumericUpDown>(form, "gpsXUpDown").Value = 150m;
 			Click(form, "ButtonOk");
 			Assert.Equal(15, counter.Notifications);
 			Assert.Equal(20.5, OwnShipOf(host).GetParameter("GPSOffsetZ"));
+			Assert.Equal(150.0, OwnShipOf(host).GetParameter("GPSOffsetX"));
 
 			form = new InstrumentPositionForm();
 			form.Initialize(new object[] { host.Integrator });
@@ -139,6 +153,16 @@ namespace Lornevia.Tests
 			Field<NumericUpDown>(form, "mruXUpDown").Value = 5m;
 			Click(form, "ButtonCancel");
 			Assert.Equal(15, counter.Notifications);
+			Assert.Equal(0.8, OwnShipOf(host).GetParameter("MRUOffsetX"));
+
+			// A stored value past a field's range leaves the other fields filled and is written back as it was.
+			OwnShipOf(host).SetParameter("TransducerOffsetX", 250.0);
+			form = new InstrumentPositionForm();
+			form.Initialize(new object[] { host.Integrator });
+			form.Show();
+			Assert.Equal(0.8m, Field<NumericUpDown>(form, "mruXUpDown").Value);
+			Click(form, "ButtonOk");
+			Assert.Equal(250.0, OwnShipOf(host).GetParameter("TransducerOffsetX"));
 			Assert.Equal(0.8, OwnShipOf(host).GetParameter("MRUOffsetX"));
 			Directory.Delete(host.Root, true);
 		}

@@ -43,7 +43,7 @@ namespace Lornevia.Tests
 		[Fact]
 		public void EdfGivesSpeedTemperatureAndHeaderSalinity()
 		{
-			XBT xbt = Read(true, Write(dir, ".edf", "% salinity: 34.5", "Depth (m) Temperature (C) Sound Velocity (m/s)", "0 10 1490", "", "5 9 1488"));
+			XBT xbt = Read(true, Write(dir, ".edf", "% salinity: 34.5", "Depth (m) Temperature (C) Sound Velocity (m/s)", "0 10 1490", "", "5 9 1488", "end of data"));
 			Assert.Equal(new[] { 1489, 9.5, 34.5 }, new[] { xbt.MeanSoundSpeed, xbt.MeanTemperature, xbt.MeanSalinity });
 			Assert.True(xbt.HasSalinity);
 		}
@@ -74,6 +74,8 @@ namespace Lornevia.Tests
 			Assert.Equal(new double[] { 10, 1500, 11, 1502, 12, 1503 }, xbt.SoundSpeedProfile);
 			// The mean still takes every parsed row.
 			Assert.Equal((1500 + 1520 + 1502 + 1470 + 1480 + 1503) / 6.0, xbt.MeanSoundSpeed, 9);
+			// A rejected first point is no reference for the gradient of the next ones.
+			Assert.Equal(new double[] { 5, 1499, 10, 1498 }, Read(true, Write(dir, ".asvp", "(x)", "-0.5 1500", "5 1499", "10 1498")).SoundSpeedProfile);
 		}
 
 		[Fact]

@@ -1014,10 +1014,11 @@ namespace Lornevia.FormsAndControls.CommonForms
       if (openFileDialogXBTProfile.ShowDialog(this) == DialogResult.OK)
       {
         // This is set before the text assignment because TextChanged runs inside that assignment
-        // and reads the flag. Only a browse shows the invalid-file warning; typed names fail
-        // silently.
+        // and reads the flag, and cleared after it. Only a browse shows the invalid-file warning;
+        // typed names fail silently.
         browsing = true;
         textBoxProfileName.Text = openFileDialogXBTProfile.FileName;
+        browsing = false;
       }
     }
 

@@ -413,6 +413,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.gpsZUpDown, "gpsZUpDown");
+      this.gpsZUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.gpsZUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -436,6 +441,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.gpsXUpDown, "gpsXUpDown");
+      this.gpsXUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.gpsXUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -459,6 +469,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.gpsYUpDown, "gpsYUpDown");
+      this.gpsYUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.gpsYUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -605,6 +620,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.mruZUpDown, "mruZUpDown");
+      this.mruZUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.mruZUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -628,6 +648,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.mruXUpDown, "mruXUpDown");
+      this.mruXUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.mruXUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -651,6 +676,11 @@ namespace Lornevia.FormsAndControls.CommonForms
             0,
             65536});
       resources.ApplyResources(this.mruYUpDown, "mruYUpDown");
+      this.mruYUpDown.Maximum = new decimal(new int[] {
+            200,
+            0,
+            0,
+            0});
       this.mruYUpDown.Minimum = new decimal(new int[] {
             200,
             0,
@@ -762,32 +792,38 @@ namespace Lornevia.FormsAndControls.CommonForms
       // logs.
       ownShip = locator.LocateService(typeof(IOwnShipSubscription)) as IParameterProvider;
       //fill the controls
-      try
+      // Each control is filled on its own, so a value that fails leaves the others filled. Any
+      // number type converts, and a value outside the control's Minimum/Maximum widens them, so
+      // OK and Apply write back what was stored.
+      Action<System.Windows.Forms.NumericUpDown, string> fill = delegate(System.Windows.Forms.NumericUpDown upDown, string name)
       {
-        // GetParameter returns object, so the value is unboxed as double before it is converted to
-        // decimal. A boxed value of any other type throws InvalidCastException. A value outside
-        // the control's Minimum/Maximum throws ArgumentOutOfRangeException. With the default
-        // Maximum of 100 and the Minimum of -200, a GPS offset of 150 throws.
-        transducerXUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerOffsetX");
-        transducerYUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerOffsetY");
-        transducerZUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerOffsetZ");
-        transducerAlphaXUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerAlphaX");
-        transducerAlphaYUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerAlphaY");
-        transducerAlphaZUpDown.Value = (decimal)(double)ownShip.GetParameter("TransducerAlphaZ");
-        gpsXUpDown.Value = (decimal)(double)ownShip.GetParameter("GPSOffsetX");
-        gpsYUpDown.Value = (decimal)(double)ownShip.GetParameter("GPSOffsetY");
-        gpsZUpDown.Value = (decimal)(double)ownShip.GetParameter("GPSOffsetZ");
-        mruXUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUOffsetX");
-        mruYUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUOffsetY");
-        mruZUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUOffsetZ");
-        mruAlphaXUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUAlphaX");
-        mruAlphaYUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUAlphaY");
-        mruAlphaZUpDown.Value = (decimal)(double)ownShip.GetParameter("MRUAlphaZ");
-      }
-      catch(Exception ex)
-      {
-        MsgLog.LogDebugMessage(Name + " failed to get installation data. " + ex.Message);
-      }
+        try
+        {
+          decimal value = Convert.ToDecimal(ownShip.GetParameter(name));
+          upDown.Minimum = Math.Min(upDown.Minimum, value);
+          upDown.Maximum = Math.Max(upDown.Maximum, value);
+          upDown.Value = value;
+        }
+        catch(Exception ex)
+        {
+          MsgLog.LogDebugMessage(Name + " failed to get installation data. " + ex.Message);
+        }
+      };
+      fill(transducerXUpDown, "TransducerOffsetX");
+      fill(transducerYUpDown, "TransducerOffsetY");
+      fill(transducerZUpDown, "TransducerOffsetZ");
+      fill(transducerAlphaXUpDown, "TransducerAlphaX");
+      fill(transducerAlphaYUpDown, "TransducerAlphaY");
+      fill(transducerAlphaZUpDown, "TransducerAlphaZ");
+      fill(gpsXUpDown, "GPSOffsetX");
+      fill(gpsYUpDown, "GPSOffsetY");
+      fill(gpsZUpDown, "GPSOffsetZ");
+      fill(mruXUpDown, "MRUOffsetX");
+      fill(mruYUpDown, "MRUOffsetY");
+      fill(mruZUpDown, "MRUOffsetZ");
+      fill(mruAlphaXUpDown, "MRUAlphaX");
+      fill(mruAlphaYUpDown, "MRUAlphaY");
+      fill(mruAlphaZUpDown, "MRUAlphaZ");
       // Setting each Value above raises ValueChanged, which enables Apply. This line must stay
       // after the fills so the dialog opens with Apply disabled.
       ButtonApply.Enabled = false;

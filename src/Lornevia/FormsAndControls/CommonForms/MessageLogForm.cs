@@ -241,14 +241,13 @@ namespace Lornevia.FormsAndControls.CommonForms
 					messageView.StatusMessageLogger = statusMessageLogger;
 				}
 
-				// parameters[2] must hold one of the five MessageType values (a boxed int also
-				// unboxes). Any other value throws, and the catch then skips the help id and the
-				// base call.
-				this.tabControl.SelectedTab = ((MessageView)viewTable[(MessageType)parameters[2]]).TabPage;
-
                 HelpId = "ek6_para_messages.html";
 
 				base.AcquireServices (locator, parameters);
+
+				// parameters[2] must hold one of the five MessageType values (a boxed int also
+				// unboxes). Any other value throws, and the catch then leaves the first tab shown.
+				this.tabControl.SelectedTab = ((MessageView)viewTable[(MessageType)parameters[2]]).TabPage;
 			}
 			catch(Exception)
 			{

@@ -134,11 +134,13 @@ namespace Lornevia.FormsAndControls.CommonForms
 			{
 				Lornevia.SensorIoManagement.PortSetup.SerialPortSetupForm f = new Lornevia.SensorIoManagement.PortSetup.SerialPortSetupForm(sPort, serverApplicationPrefix, Integrator);
 				f.ShowDialog();
+				f.Dispose();
 			}
 			else if( sPort.StartsWith("Lan") )
 			{
 				Lornevia.SensorIoManagement.PortSetup.LanPortSetupForm f = new Lornevia.SensorIoManagement.PortSetup.LanPortSetupForm(sPort, serverApplicationPrefix, Integrator, true, false, null);
 				f.ShowDialog();
+				f.Dispose();
 			}	
 			else
 				MessageBox.Show("Invalid Port",sPort);
@@ -205,8 +207,9 @@ namespace Lornevia.FormsAndControls.CommonForms
 
 		/// <summary>
 		/// Returns true when the port already has the protocol or its protocol is "None", or when
-		/// no listed sensor uses the port. Otherwise the operator decides. On OK every conflicting
-		/// sensor's PortNo is set to "None"; on Cancel it returns false.
+		/// no listed sensor uses the port (none is listed before the sensor list arrives).
+		/// Otherwise the operator decides. On OK every conflicting sensor's PortNo is set to
+		/// "None"; on Cancel it returns false.
 		/// </summary>
 		private bool isPortChangeOK(string port, string protocol)
 		{
@@ -224,6 +227,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 			string sSensor = null;
             // Builds a comma-joined list of the sensors using this port. For example, sensors X
             // and Y give "X,Y", which is split again below.
+            if( paramSetSensorPorts != null )
             foreach (SensorPortParameter srcPort in paramSetSensorPorts.Parameters)
 			{
 				if( srcPort.GetValue() ==  port )
@@ -264,7 +268,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 		/// <summary>
 		/// Runs on the UI thread and rebuilds the per-sensor PortNo set from the comma-separated
 		/// list. The old set is terminated first so its proxies stop. Split never returns null, and
-		/// an empty value yields one empty sensor name.
+		/// an empty value yields one empty sensor name. No value (no list yet) changes nothing.
 		/// </summary>
 		public void AvailableSensorsChanged(object sender, ParameterProxy.ValueChangeEventArgs args) 
 		{
@@ -272,7 +276,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 			{
 				BeginInvoke(new ParameterProxy.ValueChangeEventHandler(AvailableSensorsChanged), new object [] { sender, args } );
 			}
-			else
+			else if( args.parameterValue != null )
 			{
 				string [] sensors = args.parameterValue.ToString().Split(new Char [] {','});
 				if( sensors != null && sensors.Length > 0 )
@@ -348,8 +352,8 @@ namespace Lornevia.FormsAndControls.CommonForms
 
 
 		/// <summary>
-		/// Runs on the UI thread. Appends each advertised port to the combo; entries already there,
-		/// including the designer item, stay.
+		/// Runs on the UI thread. Appends each advertised port not yet in the combo; entries already
+		/// there, including the designer item, stay.
 		/// </summary>
 		private void availablePorts_ValueChangeEvent(object sender, ParameterProxy.ValueChangeEventArgs args) 
 		{
@@ -364,6 +368,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 				{
 					foreach (string port in availablePortsList)
 					{
+						if (!comboBoxSoundVelocityPort.Items.Contains(port))
 							comboBoxSoundVelocityPort.Items.Add(port);
 					}
 				}

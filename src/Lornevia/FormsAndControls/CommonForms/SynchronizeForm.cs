@@ -148,7 +148,8 @@ namespace Lornevia.FormsAndControls.CommonForms
 
 		/// <summary>
 		/// Runs on the UI thread. Offers only ports whose names start with "Serial", since
-		/// synchronisation uses a serial port. Entries are appended to the existing items.
+		/// synchronisation uses a serial port. Entries not yet there are appended to the existing
+		/// items.
 		/// </summary>
 		private void availablePorts_ValueChangeEvent(object sender, ParameterProxy.ValueChangeEventArgs args) 
 		{
@@ -163,7 +164,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 				{
 					foreach (string port in availablePortsList)
 					{
-						if (port.StartsWith("Serial"))
+						if (port.StartsWith("Serial") && !comboBoxSynchronizePort.Items.Contains(port))
 						{
 							comboBoxSynchronizePort.Items.Add(port);
 						}

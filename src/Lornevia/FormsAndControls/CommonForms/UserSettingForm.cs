@@ -260,8 +260,8 @@ namespace Lornevia.FormsAndControls.CommonForms
 		}
 		/// <summary>
 		/// User states are read first and then default states. The entry "Lornevia Factory Defaults"
-		/// goes to the factory list under its full name. Other names are cut at the first '.', so
-		/// "Survey.set" and "Survey.v2.set" both show as "Survey".
+		/// goes to the factory list under its full name. Other names lose their extension, so
+		/// "Survey.set" shows as "Survey" and "Survey.v2.set" as "Survey.v2".
 		/// </summary>
 		private void FillUserLists()
 		{
@@ -299,7 +299,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 					}
 					else
 					{													
-						ListViewItem lvi = listViewUserSettings.Items.Add(s.Split('.')[0]);
+						ListViewItem lvi = listViewUserSettings.Items.Add(Path.GetFileNameWithoutExtension(s));
 						if(nopOfUserSettings < imageListUserSettings.Images.Count)
 						{
 							lvi.ImageIndex = nopOfUserSettings;
@@ -322,7 +322,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 				int nopOfFactorySettings = 0;
 				foreach(string s in string_enumerator2)
 				{
-					ListViewItem lvi = listViewFactoryDefaults.Items.Add(s.Split('.')[0]);
+					ListViewItem lvi = listViewFactoryDefaults.Items.Add(Path.GetFileNameWithoutExtension(s));
 					if(nopOfFactorySettings < imageListFactoryDefaults.Images.Count)
 					{
 						lvi.ImageIndex = nopOfFactorySettings;
@@ -360,9 +360,10 @@ namespace Lornevia.FormsAndControls.CommonForms
 					}
 					catch(Exception)
 					{
-						// A failed activation is only logged, and the buttons below are disabled
-						// either way.
+						// A failed activation is logged and shown, and the buttons stay as they are.
 						MsgLog.LogDebugMessage("Failed when activating state: "+settingFile);
+						MessageBox.Show(this, "Failed when activating state: "+settingFile, "Settings", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						return;
 					}
 					finally
 					{
@@ -371,6 +372,10 @@ namespace Lornevia.FormsAndControls.CommonForms
 					ButtonApply.Enabled = false;
 					buttonEdit.Enabled = false;
 					buttonDelete.Enabled = false;
+				}
+				else
+				{
+					Cursor = oldCursor;
 				}
 			}
 			catch(Exception exc)
@@ -443,18 +448,12 @@ namespace Lornevia.FormsAndControls.CommonForms
 				{
 					foreach(ListViewItem lvi in listViewUserSettings.SelectedItems)
 					{
+						// Only the user directory is looked up: a factory default of the same name
+						// stays.
 						string userFilePath = GetFullSettingFileName(lvi.Text, false);
-						// The same name is looked up in both the user and the factory directory,
-						// and a file found in either one is deleted.
-						string factoryFilePath = GetFullSettingFileName(lvi.Text, true);
 						if(File.Exists(userFilePath))
 						{
 							File.Delete(userFilePath);
-							listViewUserSettings.Items.Remove(lvi);
-						}
-						if(File.Exists(factoryFilePath))
-						{
-							File.Delete(factoryFilePath);
 							listViewUserSettings.Items.Remove(lvi);
 						}
 					}
@@ -476,9 +475,10 @@ namespace Lornevia.FormsAndControls.CommonForms
 				SettingNameForm renameSettingForm = new SettingNameForm();
 				ListViewItem lvi = listViewUserSettings.SelectedItems[0];
 				renameSettingForm.SettingName = lvi.Text;
-				// The old path is taken before the dialog can change SettingName.
+				// The old path is taken before the dialog can change SettingName. An empty name
+				// renames nothing.
 				string oldFilePath = GetFullSettingFileName(renameSettingForm.SettingName, false);
-				if(DialogResult.OK == renameSettingForm.ShowDialog(this))
+				if(DialogResult.OK == renameSettingForm.ShowDialog(this) && renameSettingForm.SettingName.Length > 0)
 				{
 					File.Move(oldFilePath, GetFullSettingFileName(renameSettingForm.SettingName, false));
 					lvi.Text = renameSettingForm.SettingName;
@@ -491,12 +491,12 @@ namespace Lornevia.FormsAndControls.CommonForms
 			listViewUserSettings.SelectedItems.Clear();
 			if(listViewFactoryDefaults.SelectedItems.Count > 0)
 			{
-				// Factory defaults are never offered for deletion.
+				// Factory defaults are never offered for renaming or deletion.
 				buttonDelete.Enabled = false;
 				if(listViewFactoryDefaults.SelectedItems.Count == 1)
 				{
 					ButtonApply.Enabled = true;
-					buttonEdit.Enabled = true;
+					buttonEdit.Enabled = false;
 				}
 				else
 				{
@@ -527,7 +527,10 @@ namespace Lornevia.FormsAndControls.CommonForms
 					buttonEdit.Enabled = false;
 				}
 			}
-
+			else
+			{
+				ButtonApply.Enabled = false;
+			}
 		}
 
 		private void UserSettingForm_Load(object sender, System.EventArgs e)

@@ -357,14 +357,14 @@ namespace Lornevia.FormsAndControls.CommonForms
                 // Keeps only strictly increasing depths, so SortedList.Add never gets a duplicate
                 // key and the profile stays monotonic. A repeated or shallower depth, such as the
                 // upcast of a cast, is ignored.
-                if (i == 0 || alt > prevAlt)
+                if (sl.Count == 0 || alt > prevAlt)
                 {
                     // Rejects a point outside 0..12000 m or whose sound speed gradient from the
                     // last accepted point is 100 (m/s)/m or more. Example: 1500 m/s at 10 m then
                     // 1520 m/s at 10.1 m gives 20/0.1 = 200, so the second point is dropped. The
                     // gradient is measured only against accepted points, so one spike does not
                     // cause the points after it to be rejected.
-                    if (alt < 0 || alt > 12000 || (i > 0 && Math.Abs(svel - prevSvel) / Math.Abs(alt - prevAlt) >= 100))
+                    if (alt < 0 || alt > 12000 || (sl.Count > 0 && Math.Abs(svel - prevSvel) / Math.Abs(alt - prevAlt) >= 100))
                     {
                         MsgLog.LogWarningMessage("Sound Speed Profile ignored value " + svel.ToString() + " m/s at " + alt.ToString() + " m");
                         ignored.Add(alt);
@@ -476,9 +476,8 @@ namespace Lornevia.FormsAndControls.CommonForms
 
             for (int i = 0; i < doubleSt.Count; i++)
             {
-                // On the first token that does not parse, the array is returned at full length.
-                // Columns from that token onward stay 0, and the row still passes the length
-                // checks of the callers.
+                // On the first token that does not parse, only the values before it are returned,
+                // so a text row gives no values and fails the length checks of the callers.
                 try
                 {
                     retVal[i] = Double.Parse(doubleSt[i].ToString(), iformat);
@@ -486,6 +485,7 @@ namespace Lornevia.FormsAndControls.CommonForms
                 catch (Exception e)
                 {
                     MsgLog.LogDebugMessage("String2Array: Exception, " + inputString + ", " + e.Message);
+                    Array.Resize(ref retVal, i);
                     return retVal;
                 }
             }
