@@ -177,7 +177,7 @@ namespace CommonForms
 		{
 		}
 
-		private void ResetCursor1()
+		private void FocusFirstControl()
 		{
 			for (int i=0;i<this.Controls.Count;i++)
 			{
@@ -202,7 +202,7 @@ namespace CommonForms
 			if (editingStatus==1)
 			{
 				this.Text=Caption+"--[新增]";
-				ResetCursor1();
+				FocusFirstControl();
 			}
 			else if (editingStatus==2)
 			{
@@ -542,9 +542,7 @@ namespace CommonForms
 					this.ChangeToolbarStatus();
 					break;
 				case "Print":
-					int intReportID;
-					intReportID=ReportID;
-					if (intReportID==0)
+					if (ReportID==0)
 					{
 						MessageBox.Show(Dictionary["Msg_NoReportSetted"],Dictionary["Cap_PrintErr"],MessageBoxButtons.OK,MessageBoxIcon.Stop);
 						return;

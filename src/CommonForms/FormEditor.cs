@@ -497,19 +497,19 @@ namespace CommonForms
 					this.DoPrint();
 					break;
 				case "Top":
-					int FirstFromID=0;
+					int FirstFormID=0;
 					// A result of 0 or less means there is no record in that direction, so the
 					// current record stays loaded.
 					if( GetNextFormID(0)>0 )
 					{
-						FirstFromID=GetNextFormID(0);
+						FirstFormID=GetNextFormID(0);
 					}
 					else
 					{
-						FirstFromID=FormID;
+						FirstFormID=FormID;
 					}
 
-					FormID=FirstFromID;
+					FormID=FirstFormID;
 					LoadForm();
 					LoadDetails();
 					ChangeToolbarStatus();

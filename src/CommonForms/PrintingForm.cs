@@ -160,7 +160,7 @@ namespace CommonForms
 					PrinterSettings ps=new PrinterSettings();
 					foreach(PaperSize p in ps.PaperSizes)
 					{
-						if(p.PaperName.ToString()==PaperName)
+						if(p.PaperName==PaperName)
 						{
 							paperSize=p.RawKind;
 							break;
@@ -290,8 +290,6 @@ namespace CommonForms
 			if(rptset.Tables[0].Rows.Count==0) return null;
 			PaperName=rptset.Tables[0].Rows[0]["papername"].ToString();
 			Assembly rptAsm=Assembly.LoadFrom(ReportDll);
-			string tempname="Reports."+rptset.Tables[0].Rows[0]["templatename"].ToString();
-			object co=rptAsm.CreateInstance(tempname);
 			return rptAsm.CreateInstance("Reports."+rptset.Tables[0].Rows[0]["templatename"].ToString());
 		}
 

@@ -97,12 +97,11 @@ namespace CommonForms
             string[] s_para1 = cs.Split('|');
             for (int i = 0; i < s_para1.Length; i++)
             {
-                string cs_one = s_para1[i];
-                string[] s_para2 = cs_one.Split('^');
+                string[] s_para2 = s_para1[i].Split('^');
                 for (int j = 0; j < s_para2.Length; j++)
                 {
 
-                    gridView1.SetRowCellValue(i, gridView1.Columns[j], s_para2[j].ToString());
+                    gridView1.SetRowCellValue(i, gridView1.Columns[j], s_para2[j]);
                 }
             }
         }
