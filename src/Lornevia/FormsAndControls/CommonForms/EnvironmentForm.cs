@@ -43,8 +43,6 @@ namespace Lornevia.FormsAndControls.CommonForms
     private readonly XBT _xbt = new XBT();
     private readonly DoubleArrayParameterProxy _soundProfile = new DoubleArrayParameterProxy();
 
-    private delegate void valueChangeEventDelegate(object sender, ParameterProxy.ValueChangeEventArgs args);
-
     private bool browsing = false;
 
     private System.Windows.Forms.TabControl tabControlEnvironment;
@@ -906,9 +904,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 
       if (this.InvokeRequired)
       {
-        // valueChangeEventDelegate has the same signature as
-        // ParameterProxy.ValueChangeEventHandler.
-        this.BeginInvoke(new valueChangeEventDelegate(soundSpeedTransducer_ValueChangeEvent), new object[] { sender, args });
+        this.BeginInvoke(new ParameterProxy.ValueChangeEventHandler(soundSpeedTransducer_ValueChangeEvent), new object[] { sender, args });
         return;
       }
 
@@ -1070,7 +1066,7 @@ namespace Lornevia.FormsAndControls.CommonForms
         _parameterServer.SetParameterNC_r(paramName, _xbt.SoundSpeedProfile, ref result);
         // A negative result is only logged. The textbox and plot still show the file.
         if (result < 0)
-          MsgLog.LogDebugMessage("SetParameterNC_r " + paramName.ToString() + " failed, returned " + result.ToString());
+          MsgLog.LogDebugMessage("SetParameterNC_r " + paramName + " failed, returned " + result.ToString());
 
         if (this.ctdCurve1 != null)
         {
@@ -1085,7 +1081,7 @@ namespace Lornevia.FormsAndControls.CommonForms
         // second warning.
         if (browsing)
         {
-          MessageBox.Show(this, (string)(textBoxProfileName.Text + " is not a valid Profile file"), "File input error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+          MessageBox.Show(this, textBoxProfileName.Text + " is not a valid Profile file", "File input error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
           browsing = false;
         }
         // This falls back to the last profile that was read. If that name equals the current text,

@@ -145,8 +145,7 @@ namespace Lornevia.FormsAndControls.CommonForms
 			if (listAtt != null) 
 			{
 				comboBoxLanguage.Items.Clear();
-				string t = listAtt.Value.ToString();
-				string [] list = t.Split(';');
+				string [] list = listAtt.Value.ToString().Split(';');
 				foreach (string s in list)
 				{
 					comboBoxLanguage.Items.Add( s);

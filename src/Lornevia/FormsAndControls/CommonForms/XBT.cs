@@ -620,12 +620,12 @@ namespace Lornevia.FormsAndControls.CommonForms
 
         public void SetParameterAttribute_r(string parameterName, string attributeName, object attributeValue, out int result)
         {
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void SerializeParameterInfo_r(string parameterName, object storage, out int result)
         {
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetParameter_r(string parameterName, out object parameterValue, out int result)
@@ -637,7 +637,7 @@ namespace Lornevia.FormsAndControls.CommonForms
                 if (HasSoundSpeed)
                 {
                     parameterValue = MeanSoundSpeed;
-                    result = 0;
+                    result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
                     return;
                 }
                 else
@@ -653,7 +653,7 @@ namespace Lornevia.FormsAndControls.CommonForms
                 {
                     // The internal array is handed out as it is.
                     parameterValue = soundSpeedDepthProfile;
-                    result = 0;
+                    result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
                     return;
                 }
                 else
@@ -673,47 +673,47 @@ namespace Lornevia.FormsAndControls.CommonForms
         {
             cookie = 0;
             parameterValue = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetNextParameter_r(out string parameterName, out int result)
         {
             parameterName = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void SetParameterByTime_r(string parameterName, object parameterValue, ulong time, out int result)
         {
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void CloseSubscriptionEx_r(string parameterName, int cookie, out int result)
         {
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetParameterAttribute_r(string parameterName, string attributeName, out object attribute, out int result)
         {
             attribute = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetParameterCount_r(out int count, out int result)
         {
             count = 0;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void EnumParameters_r(out object enumerator, out int result)
         {
             enumerator = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetParameterByTime_r(string parameterName, ulong time, out object parameterValue, out int result)
         {
             parameterValue = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetErrorInformation(out string info)
@@ -750,13 +750,13 @@ namespace Lornevia.FormsAndControls.CommonForms
 
         public void SubscribeEx_r(string parameterName, object notificationCallback, int cookie, out int result)
         {
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         public void GetFirstParameter_r(out string parameterName, out int result)
         {
             parameterName = null;
-            result = 0;
+            result = (int)Lornevia.CommonAndInterfaces.Interop.Enums.eReturnCodes.OK;
         }
 
         #endregion
